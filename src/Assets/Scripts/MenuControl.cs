@@ -19,7 +19,7 @@ public class MenuControl : MonoBehaviour
     {
         if(Timer > 0){
             Timer += Time.deltaTime;
-            if(Loading && operation.progress >= 0.9 && Timer > 1){
+            if(Loading && operation.progress >= 0.9f && Timer > 1){
                 operation.allowSceneActivation = true;
                 ShowLoading(false);
                 Timer = 0;
