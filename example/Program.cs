@@ -20,7 +20,7 @@ public static class Program
         Engine.Load(0);
     }
 
-    // False, playing no frame, when the command is mistyped or its button not shown.
+    // False, playing no frame, when mistyped or its button is not shown.
     public static bool Command(string line)
     {
         var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -41,7 +41,7 @@ public static class Program
     public static string Show()
     {
         var p = GameObject.Find("Player")?.transform.position;
-        return Engine.Scenes[Engine.scene].name + ": " + string.Join(" | ", Engine.Objects().Select(g => g.GetComponent<Text>()?.text).Where(t => t != null))
+        return string.Join(" | ", Engine.Objects().Select(g => g.GetComponent<Text>()?.text).Where(t => t != null))
             + (p is Vector3 v ? $" | runner {v.x:0.00}, {v.y:0.00}" : "");
     }
 
@@ -83,7 +83,7 @@ public static class Program
         Make("Bg1", bg);
         Make("Bg2", bg, 7.2f);
 
-        // Prefabs, under a hidden holder. Tiles GroundWitdh wide, 7.2 apart: the runner meets one at a time.
+        // Prefabs stay under a hidden holder. Tiles are GroundWitdh wide, 7.2 apart.
         var prefabs = Hide(Make("Prefabs"));
         var coins1 = Make("Coins1", prefabs);
         var coins2 = Make("Coins2", prefabs);
@@ -107,6 +107,6 @@ public static class Program
         Label("Score", scoreBox);
         Hide(Buttons(Make("BtnBox1", scoreBox), "StartFuc", "Save"));
         Label("Text", Hide(Buttons(Make("BtnBox2", scoreBox), "StartGame", "ToMenu")).transform.GetChild(0).gameObject);
-        Hide(Label("TipSuc", scoreBox, "保存成功"));
+        Hide(Make("TipSuc", scoreBox));
     }
 }

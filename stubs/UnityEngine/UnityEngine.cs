@@ -40,7 +40,6 @@ public static class Application { public static bool quitting; public static voi
 
 public static class Random { public static int Range(int min, int max) => System.Random.Shared.Next(min, max); }
 
-// Kept in a file: a game saved in one run continues in the next.
 public static class PlayerPrefs
 {
     public static string path = "PlayerPrefs.txt";
@@ -57,7 +56,7 @@ public class AudioClip { public string name; }
 public static class Resources
 {
     public static T Load<T>(string name) where T : AudioClip, new() =>
-        File.Exists(Path.Combine(AppContext.BaseDirectory, "Resources", name + ".wav")) ? new T { name = name } : null;
+        File.Exists(Path.Combine(AppContext.BaseDirectory, "Assets/Resources", name + ".wav")) ? new T { name = name } : null;
 }
 
 public class AsyncOperation
@@ -148,11 +147,11 @@ public class AudioSource : Component
 public static class Engine
 {
     public static List<(string name, Action build)> Scenes;
-    public static int scene, next = -1;
+    public static int next = -1;
     internal static List<GameObject> roots = new(), destroyed = new();
     static HashSet<(Collider2D, Collider2D)> contacts = new();
 
-    public static void Load(int index) { roots.Clear(); contacts.Clear(); scene = index; next = -1; Scenes[index].build(); }
+    public static void Load(int index) { roots.Clear(); contacts.Clear(); next = -1; Scenes[index].build(); }
 
     public static IEnumerable<GameObject> Objects() => roots.ToList().SelectMany(Active);
     static IEnumerable<GameObject> Active(GameObject g) =>
