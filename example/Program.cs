@@ -83,7 +83,7 @@ public static class Program
         Make("Bg1", bg);
         Make("Bg2", bg, 7.2f);
 
-        // Prefabs stay under a hidden holder. Tiles are GroundWitdh wide, 7.2 apart.
+        // Prefabs stay under a hidden holder. Tiles are GroundWidth wide, 7.2 apart.
         var prefabs = Hide(Make("Prefabs"));
         var coins1 = Make("Coins1", prefabs);
         var coins2 = Make("Coins2", prefabs);

@@ -4,12 +4,12 @@ public class GroundControl : MonoBehaviour
 {
     public float Speed = 2;
     public GameObject[] GroundPrefabs;
-    public float GroundWitdh = 6.72f;
+    public float GroundWidth = 6.72f;
     public bool InitGround = false;
     // Start is called before the first frame update
     void Start()
     {
-        InitGtoundFuc();
+        InitGroundFuc();
     }
 
     // Update is called once per frame
@@ -22,7 +22,7 @@ public class GroundControl : MonoBehaviour
 
     public void Move(){
         if(InitGround){
-            InitGtoundFuc();
+            InitGroundFuc();
             return;
         }
         foreach(Transform child in transform){
@@ -40,7 +40,7 @@ public class GroundControl : MonoBehaviour
         }
     }
 
-    public void InitGtoundFuc(){
+    public void InitGroundFuc(){
         foreach(Transform child in transform){
             Destroy(child.gameObject);
         }
