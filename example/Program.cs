@@ -89,7 +89,7 @@ public static class Program
         var coins2 = Make("Coins2", prefabs);
         foreach (var coin in new[] { Make("Coin", coins1, 1), Make("Coin", coins2, 1), Make("Coin", coins2, 2, 2.5f) }) Box(coin, 0.4f, 0.4f, true).AddComponent<CoinControl>();
         var safe = Box(Make("Ground", prefabs, 0, -1.823f, "Ground"), 6.72f, 1);
-        Make("Coins", safe, 0, 1).AddComponent<RandomCoinControl>().GroundPrefabs = new[] { coins1, coins2 };
+        Make("Coins", safe, 0, 1).AddComponent<RandomCoinControl>().CoinPrefabs = new[] { coins1, coins2 };
         var hazard = Box(Make("Ground", prefabs, 0, -1.823f, "Ground"), 6.72f, 1);
         Box(Make("Enemy", hazard, 3, 0.75f, "Enemy"), 0.5f, 0.5f);
         Make("GroundControl").AddComponent<GroundControl>().GroundPrefabs = new[] { safe, hazard };

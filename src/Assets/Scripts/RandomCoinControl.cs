@@ -1,13 +1,11 @@
 using UnityEngine;
 public class RandomCoinControl : MonoBehaviour
 {
-    public GameObject[] GroundPrefabs;
+    public GameObject[] CoinPrefabs;
     // Start is called before the first frame update
     void Start()
     {
-        Transform a = Instantiate(GroundPrefabs[Random.Range(0,GroundPrefabs.Length)],transform).transform;
-        Vector3 ga = a.position;
-        a.position = ga;
+        Instantiate(CoinPrefabs[Random.Range(0,CoinPrefabs.Length)],transform);
     }
 
     // Update is called once per frame
