@@ -29,7 +29,7 @@ public class PlayerControl : MonoBehaviour
         }else{
             Score = 0;
             Level = 1;
-            Hp = 3;
+            Hp = MaxHp;
         }
     }
 
@@ -141,7 +141,7 @@ public class PlayerControl : MonoBehaviour
     }
     public void StartGame(){
         if(Hp <= 0){
-            Hp = 3;
+            Hp = MaxHp;
         }
         StartType = true;
         GameObject.Find("ScoreBox").transform.Find("BtnBox2").gameObject.SetActive(false);
